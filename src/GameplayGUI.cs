@@ -648,6 +648,7 @@ public class GameplayGUI : MonoBehaviour
 		
 		PluginManagerFacade.Instance.FailWhileWathchingVideoEvent -= videoFailEvent;
 		PluginManagerFacade.Instance.VideoWatchedWithSuccessEvent -= videoSuccessEvent;
+		OnDelete();
 	}
 	
 	void PulseButton()
@@ -1183,10 +1184,12 @@ public class GameplayGUI : MonoBehaviour
 		};
 		
 		rateButton_v1.TouchUpInside += (GameObject go) => { 
+			rateFromPause = true;
 			PluginManager.DisplayAppInStore(PluginManager.GetLocalParameter("appId"));
 		};
 		
 		rateButton_v2.TouchUpInside += (GameObject go) => { 
+			rateFromPause = true;
 			PluginManager.DisplayAppInStore(PluginManager.GetLocalParameter("appId"));
 		};
 		

@@ -1,0 +1,4 @@
+public static class GameModeHelper
+{
+	public static GameMode currentMode = GameMode.NormalMode;
+}

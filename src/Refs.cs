@@ -1,0 +1,4 @@
+public static class Refs
+{
+	public static UnderConstructionSpritesManager UnderConstructionSpritesManager;
+}
