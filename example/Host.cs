@@ -259,9 +259,10 @@ public class Host
 		GameObject target = GameObject.Find(name);
 		GameObject screen = GameObject.Find("GameplayGUI");
 		FieldInfo field = typeof(GameplayGUI).GetField(name);
-		if (target == null && screen != null && field != null && field.GetValue(screen.GetComponent<GameplayGUI>()) is Component)
+		Component button = screen != null && field != null ? field.GetValue(screen.GetComponent<GameplayGUI>()) as Component : null;
+		if (target == null && button != null)
 		{
-			target = ((Component)field.GetValue(screen.GetComponent<GameplayGUI>())).gameObject;
+			target = button.gameObject;
 		}
 		if (target == null || !target.activeInHierarchy || target.collider == null || !target.collider.enabled)
 		{

@@ -227,8 +227,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return children.Count; } }
-
 		public Transform GetChild(int index)
 		{
 			return children[index];
@@ -398,7 +396,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return pressed && !pressedBefore; }
 		public static bool GetMouseButton(int button) { return pressed; }
-		public static bool GetMouseButtonUp(int button) { return !pressed && pressedBefore; }
 
 		public static void SetMouse(Vector3 position, bool isPressed)
 		{
