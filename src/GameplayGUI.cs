@@ -209,6 +209,7 @@ public class GameplayGUI : MonoBehaviour
 	/// the ghost.
 	/// </summary>
 	bool ghostHintShown = false;
+	Action<int> coinsChangedHandler;
 	
 	/// <summary>
 	/// Hints that are shown in current level
@@ -641,13 +642,14 @@ public class GameplayGUI : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		// Removes this instance's handlers from the static rating and video events so a destroyed
-		// GUI is not called after the scene unloads.
+		// Removes this instance's handlers from the static rating, video and coin events so a
+		// destroyed GUI is not called after the scene unloads.
 		PluginManager.RateThisAppFailEvent -= RateThisAppWasHidden;
 		PluginManager.RateThisAppSuccessEvent -= RateThisAppWasHidden;
 		
 		PluginManagerFacade.Instance.FailWhileWathchingVideoEvent -= videoFailEvent;
 		PluginManagerFacade.Instance.VideoWatchedWithSuccessEvent -= videoSuccessEvent;
+		CoinsManager.Instance.NumberOfCoinsChanged -= coinsChangedHandler;
 		OnDelete();
 	}
 	
@@ -1037,7 +1039,8 @@ public class GameplayGUI : MonoBehaviour
 		
 		// Both hint menus show the live coin balance. The handler ignores its argument and reads
 		// the manager again.
-		CoinsManager.Instance.NumberOfCoinsChanged += (obj) => { hintCoins.text = "" + CoinsManager.Instance.NumberOfCoins; hintCoins2.text = "" + CoinsManager.Instance.NumberOfCoins; };
+		coinsChangedHandler = (obj) => { hintCoins.text = "" + CoinsManager.Instance.NumberOfCoins; hintCoins2.text = "" + CoinsManager.Instance.NumberOfCoins; };
+		CoinsManager.Instance.NumberOfCoinsChanged += coinsChangedHandler;
 		
 		PluginManagerFacade.Instance.FailWhileWathchingVideoEvent += videoFailEvent;
 		PluginManagerFacade.Instance.VideoWatchedWithSuccessEvent += videoSuccessEvent;
@@ -1176,6 +1179,9 @@ public class GameplayGUI : MonoBehaviour
 		};
 		
 		ThreeStarsSolutionYes.TouchUpInside += (GameObject go) => { 
+			// The run has hidden any ghost hint; the restart drops it, so the hint handler below
+			// opens the hint menu instead of toggling the ghost.
+			ghostHintShown = false;
 			progresController.restartLevelCommand();
 			ThreeStarsSolution.SetActive(false);
 			// The level is restarted before the hint handler runs so the hint is built on an empty
@@ -1866,7 +1872,6 @@ public class GameplayGUI : MonoBehaviour
 			if(ghostHintShown)
 			{
 				hintHelper.HideHint();
-				ghostHintShown = false;
 			}
 			
 			if ( GameObject.Find("Tutorial") != null)
@@ -1885,9 +1890,10 @@ public class GameplayGUI : MonoBehaviour
 		{
 			if(ghostHintShown)
 			{
-				// Returning to edit mode redraws a ghost hint that the run hid. It uses the
-				// current counter as the part index, because showHint has already advanced it.
-				hintHelper.DisplayGhostHint(hintType, hintOnScene);
+				// Returning to edit mode redraws a ghost hint that the run hid. A best hint uses the
+				// current counter as the part index, because showHint has already advanced it; the
+				// extreme solution is part 1.
+				hintHelper.DisplayGhostHint(hintType, hintType == HintHelper.BEST_SOLUTION_SUFIX ? hintOnScene : 1);
 				
 			}
 			
@@ -2167,6 +2173,7 @@ public class GameplayGUI : MonoBehaviour
 		HideChooseMaterialMenu();
 		levelName.gameObject.SetActive(false);
 		helpTextsGO.SetActive(false);
+		helpActive = false;
 		EngineUserInteraction.isBuildingAndDestroyingAllowed = false;
 		engineUserInteraction.blockCamera(true);
 		helpButton.gameObject.SetActive(false);

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System;
+using System.Reflection;
 using Xunit;
 
 public class HintTests : Play
@@ -40,6 +42,7 @@ public class HintTests : Play
 		Assert.Contains("+ ghost Wood -2.7 -0.5 -1.8 -2", ghost);
 		Assert.Contains("\"HINT 3/3\"", ghost);
 		Assert.Equal(144, Bridge.cost);
+		Assert.Contains("+ ghost Wood -2.7 -0.5 -1.8 -2", Do("tap runTestBS", "tap runTestBS"));
 		Assert.Contains("- ghost Wood -2.7 -0.5 -1.8 -2", Do("tap hintBS"));
 
 		Assert.Contains("+ hintBS/ver1/label \"HINT 2/3\"", Do("level Level3"));
@@ -71,6 +74,8 @@ public class HintTests : Play
 
 		IAPManager.Instance.CompletePurchase("INAPP_25Coins");
 		Assert.Equal("25", Screen.hintCoins2.text);
+		Delegate coinsChanged = (Delegate)typeof(CoinsManager).GetField("NumberOfCoinsChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CoinsManager.Instance);
+		Assert.Single(coinsChanged.GetInvocationList());
 		Assert.Contains("+ hintType2Menu", Do("tap hintUse2"));
 		Assert.Equal(24, CoinsManager.Instance.NumberOfCoins);
 

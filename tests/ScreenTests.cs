@@ -20,6 +20,8 @@ public class ScreenTests : Play
 		Assert.Contains("+ myGridGO alpha 0", Do("level Level3"));
 		Assert.Contains("+ HelpTexts(Clone)/clearAllBS", Do("tap helpButton"));
 		Assert.Contains("- HelpTexts(Clone)/clearAllBS", Do("tap helpButton"));
+		Do("tap helpButton", "tap pauseBS", "tap resumeBS");
+		Assert.Contains("+ HelpTexts(Clone)/clearAllBS", Do("tap helpButton"));
 	}
 
 	[Fact]
