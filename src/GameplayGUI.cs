@@ -252,14 +252,12 @@ public class GameplayGUI : MonoBehaviour
 	
 	void ArrangeButtons()
 	{
-		var ScreenWidth = Screen.width;
-		var ScreenHeight = Screen.height;
 		var eleFromBorder = 0;
 		var dpi = Screen.dpi;
 		// Physical width in centimetres is pixels / dpi × 2.54. For example, 1536 px at 264 dpi is
 		// about 14.8 cm, which counts as a tablet. Screen.dpi can be 0 when unknown, and float
 		// division then gives infinity, which is also treated as a tablet.
-		var screenWidthCm = (float)Screen.width / dpi * 2.54f;
+		var screenWidthCm = Screen.width / dpi * 2.54f;
 		var isTablet = screenWidthCm > 10 ? true : false;
 		
 		if (isTablet)
@@ -271,38 +269,38 @@ public class GameplayGUI : MonoBehaviour
 
 		// World positions of the bottom-left and bottom-right screen corners. Only x is replaced
 		// below, so each button keeps its authored height and depth.
-		Vector3 befpauseBSScreen = guiCamera.ScreenToWorldPoint(new Vector3(0, 0, 0.0F));
-		Vector3 befundoBSScreen = guiCamera.ScreenToWorldPoint(new Vector3(ScreenWidth, 0, 0.0F));
+		Vector3 bottomLeftCorner = guiCamera.ScreenToWorldPoint(new Vector3(0, 0, 0.0F));
+		Vector3 bottomRightCorner = guiCamera.ScreenToWorldPoint(new Vector3(Screen.width, 0, 0.0F));
 		Vector3 pos;
 
 		pos = pauseBS.gameObject.transform.position;
-		pauseBS.gameObject.transform.position = new Vector3(befpauseBSScreen.x + 30 - eleFromBorder, pos.y, pos.z);
+		pauseBS.gameObject.transform.position = new Vector3(bottomLeftCorner.x + 30 - eleFromBorder, pos.y, pos.z);
 		pos = runTestBS.gameObject.transform.position;
-		runTestBS.gameObject.transform.position = new Vector3(befpauseBSScreen.x + 5 - eleFromBorder, pos.y, pos.z);
+		runTestBS.gameObject.transform.position = new Vector3(bottomLeftCorner.x + 5 - eleFromBorder, pos.y, pos.z);
 		pos = undoBS.gameObject.transform.position;
-		undoBS.gameObject.transform.position = new Vector3(befundoBSScreen.x - 30 + eleFromBorder, pos.y, pos.z);
+		undoBS.gameObject.transform.position = new Vector3(bottomRightCorner.x - 30 + eleFromBorder, pos.y, pos.z);
 		pos = modeBS.gameObject.transform.position;
-		modeBS.gameObject.transform.position = new Vector3(befundoBSScreen.x + 500 - eleFromBorder, pos.y, pos.z);
+		modeBS.gameObject.transform.position = new Vector3(bottomRightCorner.x + 500 - eleFromBorder, pos.y, pos.z);
 		
 		pos = helpButton.gameObject.transform.position;
-		helpButton.gameObject.transform.position = new Vector3(befpauseBSScreen.x + 30 - eleFromBorder, pos.y, pos.z);
+		helpButton.gameObject.transform.position = new Vector3(bottomLeftCorner.x + 30 - eleFromBorder, pos.y, pos.z);
 		
 		pos = gridBS.gameObject.transform.position;
-		gridBS.gameObject.transform.position = new Vector3(befpauseBSScreen.x + 30 - eleFromBorder, pos.y, pos.z);
+		gridBS.gameObject.transform.position = new Vector3(bottomLeftCorner.x + 30 - eleFromBorder, pos.y, pos.z);
 		pos = clearAllBS.gameObject.transform.position;
-		clearAllBS.gameObject.transform.position = new Vector3(befundoBSScreen.x - 5 + eleFromBorder, pos.y, pos.z);
+		clearAllBS.gameObject.transform.position = new Vector3(bottomRightCorner.x - 5 + eleFromBorder, pos.y, pos.z);
 		pos = stressBS.gameObject.transform.position;
-		stressBS.gameObject.transform.position = new Vector3(befundoBSScreen.x + 500 - eleFromBorder, pos.y, pos.z);
+		stressBS.gameObject.transform.position = new Vector3(bottomRightCorner.x + 500 - eleFromBorder, pos.y, pos.z);
 		
 		pos = mat1BS.gameObject.transform.position;
-		mat1BS.gameObject.transform.position = new Vector3(befundoBSScreen.x - 30 + eleFromBorder, pos.y, pos.z);
+		mat1BS.gameObject.transform.position = new Vector3(bottomRightCorner.x - 30 + eleFromBorder, pos.y, pos.z);
 		pos = mat2BS.gameObject.transform.position;
-		mat2BS.gameObject.transform.position = new Vector3(befundoBSScreen.x - 30 + eleFromBorder, pos.y, pos.z);
+		mat2BS.gameObject.transform.position = new Vector3(bottomRightCorner.x - 30 + eleFromBorder, pos.y, pos.z);
 		pos = mat3BS.gameObject.transform.position;
-		mat3BS.gameObject.transform.position = new Vector3(befundoBSScreen.x - 30 + eleFromBorder, pos.y, pos.z);
+		mat3BS.gameObject.transform.position = new Vector3(bottomRightCorner.x - 30 + eleFromBorder, pos.y, pos.z);
 		
 		pos = levelName.gameObject.transform.position;
-		levelName.gameObject.transform.position = new Vector3(befundoBSScreen.x - 100 + eleFromBorder, pos.y, pos.z);
+		levelName.gameObject.transform.position = new Vector3(bottomRightCorner.x - 100 + eleFromBorder, pos.y, pos.z);
 
 	}
 
@@ -2136,7 +2134,6 @@ public class GameplayGUI : MonoBehaviour
 		if(bridgeCost != engineUserInteraction.bridge.cost + ucsm.Cost && !isSimulation)
 		{	
 			var price = engineUserInteraction.bridge.cost+ucsm.Cost;
-			var tmp = price;
 
 			costLabel.GetComponent<exSpriteFont>().text = "" + price + " / " + engineUserInteraction.bridge.maxTotalCost;
 
@@ -2149,11 +2146,11 @@ public class GameplayGUI : MonoBehaviour
 			// step from at or under the limit to over it, and white on the way back. bridgeCost
 			// starts at -100, so on the first frame a price of 120 against a limit of 100 turns
 			// the label red.
-			if(tmp > engineUserInteraction.bridge.maxTotalCost && bridgeCost <= engineUserInteraction.bridge.maxTotalCost)
+			if(price > engineUserInteraction.bridge.maxTotalCost && bridgeCost <= engineUserInteraction.bridge.maxTotalCost)
 			{
 				costLabel.GetComponent<exSpriteFont>().botColor = Color.red;
 			}
-			else if(tmp <= engineUserInteraction.bridge.maxTotalCost && bridgeCost > engineUserInteraction.bridge.maxTotalCost)
+			else if(price <= engineUserInteraction.bridge.maxTotalCost && bridgeCost > engineUserInteraction.bridge.maxTotalCost)
 			{
 				costLabel.GetComponent<exSpriteFont>().botColor = Color.white;
 			}
